@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace ObveLia.Movement
+{
+
+  public class MobileDisableAutoSwitchControls : MonoBehaviour
+  {
+
+  }
+}
