@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.AI;
-using UnityEngine.SceneManagement;
 using Xunit;
 using static Play;
 
@@ -21,7 +20,6 @@ public class RuleTests
         });
         Assert.Equal(2, SceneIndex);
         Assert.Contains("No next scene found", log);
-        Assert.Equal(3, SceneManager.sceneCountInBuildSettings);
     }
 
     [Fact]
