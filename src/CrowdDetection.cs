@@ -74,8 +74,7 @@ public class CrowdDetection : MonoBehaviour
     }
 
     /// <summary>
-    /// Safety is cleared only if the masks still match; a mask swapped while inside leaves the flag
-    /// as it was.
+    /// Safety is cleared whatever mask is worn now, so a mask swapped while inside cannot keep it.
     /// </summary>
     private void OnTriggerExit(Collider other)
     {
@@ -85,10 +84,7 @@ public class CrowdDetection : MonoBehaviour
                 other.gameObject.TryGetComponent<PlayerAppearanceScript>(out PlayerAppearanceScript playerAppearance) &&
                 TryGetComponent<CrowdAppearanceScript>(out CrowdAppearanceScript crowdAppearance))
             {
-                if (crowdAppearance.getCurentMask == playerAppearance.currentMaskInfo)
-                {
-                    player.isPlayerSafe = false;
-                }
+                player.isPlayerSafe = false;
             }
         }
     }

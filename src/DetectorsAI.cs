@@ -23,9 +23,7 @@ public class DetectorsAI : MonoBehaviour
     {
         if(continuousRotate)
         {
-            // This turns by a fixed amount each frame, not per second, so speed depends on the
-            // frame rate.
-            transform.Rotate(new Vector3(0, rotationSpeed, 0));
+            transform.Rotate(new Vector3(0, rotationSpeed * Time.deltaTime, 0));
         }
         else
         {

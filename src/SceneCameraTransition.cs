@@ -72,6 +72,9 @@ public class SceneCameraTransition : MonoBehaviour
 
         cinemachineBrain.enabled = false;
 
-        player.allowMovement = true;
+        if(player != null)
+        {
+            player.allowMovement = true;
+        }
     }
 }

@@ -34,7 +34,8 @@ public class SpotlightAI : MonoBehaviour
     {
         for( int i=0; i<10; i++)
         {
-            Vector3 randomPoint = center + new Vector3(Random.insideUnitCircle.x, 0, Random.insideUnitCircle.y)*range;
+            Vector2 randomCirclePoint = Random.insideUnitCircle;
+            Vector3 randomPoint = center + new Vector3(randomCirclePoint.x, 0, randomCirclePoint.y)*range;
             randomPoint.y = center.y; //keep the same height level
 
             NavMeshHit hit;

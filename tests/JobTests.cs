@@ -122,6 +122,11 @@ public class JobTests
         Host.Command("s 40");
         Assert.False(Player.GetComponent<PlayerDetectionChecker>().isPlayerSafe);
         Assert.False(chaser.isPlayerSafe);
+
+        Host.Command("w 40");
+        Wear("Blue mask");
+        Host.Command("s 40");
+        Assert.False(Player.GetComponent<PlayerDetectionChecker>().isPlayerSafe);
     }
 
     [Fact]

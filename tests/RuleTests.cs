@@ -115,7 +115,7 @@ public class RuleTests
 
         Engine.Set(Find<DetectorsAI>(), "continuousRotate", true);
         float yaw = detector.eulerAngles.y;
-        Host.Run(1);
+        Host.Run(60);
         Assert.Equal((yaw + 30) % 360, detector.eulerAngles.y, 0.1);
     }
 
