@@ -124,6 +124,7 @@ public class JobTests
         Assert.False(chaser.isPlayerSafe);
 
         Host.Command("w 40");
+        Assert.True(Player.GetComponent<PlayerDetectionChecker>().isPlayerSafe);
         Wear("Blue mask");
         Host.Command("s 40");
         Assert.False(Player.GetComponent<PlayerDetectionChecker>().isPlayerSafe);
