@@ -129,7 +129,7 @@ public class EnemyChaser : MonoBehaviour
             if (!_agent.hasPath || _agent.remainingDistance < 0.5f)
             {
                 // A point too close to the player is dropped, and another is tried next frame.
-                Vector3 randomPoint = RandomNavSphere(transform.position, wanderRadius, -1);
+                Vector3 randomPoint = RandomNavSphere(transform.position, wanderRadius, NavMesh.AllAreas);
 
                 //Checking to make sure that the random destination is not too close to the player
                 if (Vector3.Distance(randomPoint, player.position) > playerAvoidanceDistance)
@@ -156,7 +156,7 @@ public class EnemyChaser : MonoBehaviour
     }
 
     /// <summary>
-    /// The layermask -1 sets every bit, so all NavMesh areas are accepted.
+    /// The layermask NavMesh.AllAreas (-1) sets every bit, so all NavMesh areas are accepted.
     /// </summary>
     public static Vector3 RandomNavSphere(Vector3 origin, float dist, int layermask)
     {
